@@ -5,9 +5,9 @@ namespace com.quavanex.xmlparser.xmlutils
 	/// </summary>
 	public class ValidationType
 	{
-		public static readonly ValidationType NONE;
-		public static readonly ValidationType DTD;
-		public static readonly ValidationType XSD;
+		public static readonly ValidationType NONE = new ValidationType("NONE");
+		public static readonly ValidationType DTD = new ValidationType("DTD");
+		public static readonly ValidationType XSD = new ValidationType("XSD");
 		private string _value;
 		
 		private ValidationType(string value)

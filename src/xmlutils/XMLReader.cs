@@ -7,7 +7,7 @@ namespace com.quavanex.xmlparser.xmlutils{
 public partial class XMLReader {
     public const String TRACE = "JXMLParser"
     ;
-    private static CATIMonitor _monitor;
+    private static CATIMonitor _monitor = CATIMonitor.getMonitor();
     private Document _document = default(Document);
     private ValidationType _validationType = default(ValidationType);
     private System.Xml.Schema.XmlSchemaSet _schemaSet = null;
@@ -178,7 +178,7 @@ public partial class XMLReader {
         
         public override Uri ResolveUri(Uri baseUri, String relativeUri) {
             if(_owner._validationType == ValidationType.NONE) {
-                return null;
+                return base.ResolveUri(baseUri, relativeUri);
             }
             Uri result = null;
             try {
