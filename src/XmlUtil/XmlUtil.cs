@@ -31,12 +31,12 @@ namespace XmlUtil {
         }
         public static bool GetBooleanAttribute(XmlElement xmlNode, string attributeName) {
             if(xmlNode.HasAttribute(attributeName)) {
-                // Only "true" or "false" (any case) reach XmlConvert.ToBoolean, so "1", "0" and
-                // other text read as false instead of throwing.
+                // Only "true" or "false" (any case) are read, so "1", "0" and other text read as
+                // false instead of throwing.
                 if(string.Compare(xmlNode.GetAttribute(attributeName), "true", true) != 0 && string.Compare(xmlNode.GetAttribute(attributeName), "false", true) != 0) {
                     return false;
                 }
-                return XmlConvert.ToBoolean(xmlNode.GetAttribute(attributeName));
+                return string.Compare(xmlNode.GetAttribute(attributeName), "true", true) == 0;
             }
             return false;
         }
