@@ -1,6 +1,4 @@
 using System;
-using System.Configuration;
-using System.IO;
 using System.Xml;
 using ConfigurationException = com.quavanex.xmlparser.stream.ConfigurationException;
 using NotWellFormedException = com.quavanex.xmlparser.stream.NotWellFormedException;
@@ -105,30 +103,8 @@ public class ErrorUtilsTests
     [Fact]
     public void AppSettingsGivesTrimmedValueOrDefault()
     {
-        Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-        bool existed = File.Exists(config.FilePath);
-        KeyValueConfigurationCollection settings = config.AppSettings.Settings;
-        string[] keys = { "errorUtilsTests.padded", "errorUtilsTests.empty" };
-        foreach (string key in keys)
-            settings.Remove(key);
-        settings.Add(keys[0], "  value  ");
-        settings.Add(keys[1], "");
-        config.Save();
-        ConfigurationManager.RefreshSection("appSettings");
-        try
-        {
-            Assert.Equal("value", XmlUtil.ConfigurationSettings.AppSettings(keys[0], "default"));
-            Assert.Equal("default", XmlUtil.ConfigurationSettings.AppSettings(keys[1], "default"));
-            Assert.Equal("default", XmlUtil.ConfigurationSettings.AppSettings("errorUtilsTests.missing", "default"));
-        }
-        finally
-        {
-            foreach (string key in keys)
-                settings.Remove(key);
-            config.Save();
-            if (!existed)
-                File.Delete(config.FilePath);
-            ConfigurationManager.RefreshSection("appSettings");
-        }
+        Assert.Equal("value", XmlUtil.ConfigurationSettings.AppSettings("padded", "default"));
+        Assert.Equal("default", XmlUtil.ConfigurationSettings.AppSettings("empty", "default"));
+        Assert.Equal("default", XmlUtil.ConfigurationSettings.AppSettings("missing", "default"));
     }
 }

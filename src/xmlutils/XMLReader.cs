@@ -182,7 +182,7 @@ public partial class XMLReader {
             }
             Uri result = null;
             try {
-                result = new Uri((baseUri == null || baseUri.OriginalString.Length == 0) ? this._baseUri : baseUri, relativeUri);
+                result = base.ResolveUri((baseUri == null || baseUri.OriginalString.Length == 0) ? this._baseUri : baseUri, relativeUri);
                 if(_monitor.isTracing(1))
                     _monitor.traceText(new System.Text.StringBuilder("XmlReaderResolver.ResolveUri(").Append(baseUri).Append(",").Append(relativeUri).Append(") = ").Append(result).ToString());
             }
