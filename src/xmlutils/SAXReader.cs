@@ -359,6 +359,7 @@ namespace com.quavanex.xmlparser.xmlutils
                         }
 
                         // SAX1 DocumentHandler#startElement() event
+                        xmlReader.MoveToElement();
                         if (!(_documentHandler == null))
                             _documentHandler.startElement(xmlReader.Name, new AttributeListImpl(xmlReader, _namespaces, _namespacePrefixes));
 
@@ -684,11 +685,11 @@ namespace com.quavanex.xmlparser.xmlutils
                 {
                     if (this._systemId != null)
                     {
-                        java.io.File entityFile = new java.io.File(absoluteUri.AbsolutePath);
+                        java.io.File entityFile = new java.io.File(absoluteUri.LocalPath);
                         java.io.File systFile = new java.io.File(this._systemId);
                         if (vjsharp.lang.StringImpl.equals(entityFile.getName(), systFile.getName()))
                         {
-                            return new System.IO.FileStream(absoluteUri.AbsolutePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                            return new System.IO.FileStream(absoluteUri.LocalPath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                         }
                     }
                     if (this._resolver != null)
@@ -723,7 +724,7 @@ namespace com.quavanex.xmlparser.xmlutils
                             return new System.IO.FileStream(uriRef, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                         }
                     }
-                    return new System.IO.FileStream(absoluteUri.AbsolutePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                    return new System.IO.FileStream(absoluteUri.LocalPath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 }
                 catch (System.SystemException exc)
                 {
