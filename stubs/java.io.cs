@@ -1,5 +1,5 @@
 // Stand-in for the J# runtime's java.io classes (the runtime can't be had): the called members,
-// and the few concrete streams that hand the library bytes, a file or a string. The work is
+// and the few concrete streams that hand the library bytes or a string and take its output. The work is
 // handed on to System.IO and System.Text.
 namespace java.io
 {
@@ -59,22 +59,6 @@ namespace java.io
             System.Array.Copy(_bytes, _position, b, off, count);
             _position += count;
             return count;
-        }
-    }
-
-    public class FileInputStream : InputStream
-    {
-        private readonly System.IO.Stream _stream;
-
-        public FileInputStream(string name)
-        {
-            _stream = new System.IO.FileStream(name, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-        }
-
-        public override int read(sbyte[] b, int off, int len)
-        {
-            int count = _stream.Read((byte[]) (object) b, off, len);
-            return count == 0 && len > 0 ? -1 : count;
         }
     }
 
