@@ -67,10 +67,6 @@ namespace java.lang
 
     public class RuntimeException : Exception
     {
-        public RuntimeException()
-        {
-        }
-
         public RuntimeException(string message) : base(message)
         {
         }

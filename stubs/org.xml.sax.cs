@@ -116,7 +116,7 @@ namespace org.xml.sax
         private java.io.InputStream _byteStream;
         private java.io.Reader _characterStream;
         private string _publicId;
-        private string _systemId;
+        private readonly string _systemId;
 
         public InputSource(string systemId)
         {
@@ -156,11 +156,6 @@ namespace org.xml.sax
         public virtual string getSystemId()
         {
             return _systemId;
-        }
-
-        public virtual void setSystemId(string systemId)
-        {
-            _systemId = systemId;
         }
     }
 

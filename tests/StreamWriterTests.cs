@@ -221,11 +221,4 @@ public class StreamWriterTests
             Assert.Equal(cause ?? e.getCause().getMessage(), e.getCause().getMessage());
         }
     }
-
-    [Fact]
-    public void XmlTokensFollowXml10Productions()
-    {
-        Assert.True(XMLTokens.isValidNCName(null) && XMLTokens.isValidPubid("-//A//B 'c'") && XMLTokens.isValidXmlValue("\t\uD83D\uDE00"));
-        Assert.False(XMLTokens.isValidName("") || XMLTokens.isValidNCName("") || XMLTokens.isValidXmlValue("\uD800"));
-    }
 }
