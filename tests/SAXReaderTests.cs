@@ -173,11 +173,22 @@ public class SAXReaderTests
     public void MalformedDocumentIsFatalWithLineAndColumn()
     {
         SAXReader reader = new SAXReader();
-        ErrorLog errors = new ErrorLog();
-        reader.setErrorHandler(errors);
-        SAXParseException e = Assert.Throws<SAXParseException>(() => reader.parse(Bytes("<r>\n  <a></b>\n</r>")));
-        Assert.Equal(new[] { "fatal 2:8" }, errors.Log);
+        reader.setErrorHandler(new ParserErrorHandler());
+        System.IO.TextWriter console = Console.Out;
+        System.IO.StringWriter printed = new System.IO.StringWriter();
+        Console.SetOut(printed);
+        SAXParseException e;
+        try
+        {
+            e = Assert.Throws<SAXParseException>(() => reader.parse(Bytes("<r>\n  <a></b>\n</r>")));
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
         Assert.Equal("2:8", e.getLineNumber() + ":" + e.getColumnNumber());
+        Assert.StartsWith("Received a fatal error: org.xml.sax.SAXParseException: ", printed.ToString());
+        Assert.EndsWith("Line: 2 Column: 8" + Environment.NewLine, printed.ToString());
     }
 
     [Fact]
