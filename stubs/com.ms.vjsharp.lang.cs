@@ -74,10 +74,10 @@ namespace com.ms.vjsharp.lang
             return s.IndexOf((char) ch);
         }
 
-        /// <summary>A null string counts 0.</summary>
+        /// <summary>As in Java, a null string throws.</summary>
         public static int length(string s)
         {
-            return s == null ? 0 : s.Length;
+            return s.Length;
         }
 
         public static string substring(string s, int beginIndex)

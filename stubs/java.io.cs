@@ -210,6 +210,7 @@ namespace java.io
     {
         private readonly OutputStream _out;
         private readonly Encoding _encoding;
+        private readonly StringBuilder _buffer = new StringBuilder();
 
         public OutputStreamWriter(OutputStream @out) : this(@out, Encoding.Default)
         {
@@ -240,19 +241,28 @@ namespace java.io
             }
         }
 
+        /// <summary>As in Java, what is written is held until flush or close.</summary>
         public override void write(string s)
         {
-            sbyte[] bytes = (sbyte[]) (object) _encoding.GetBytes(s);
+            _buffer.Append(s);
+        }
+
+        private void writeBuffer()
+        {
+            sbyte[] bytes = (sbyte[]) (object) _encoding.GetBytes(_buffer.ToString());
+            _buffer.Length = 0;
             _out.write(bytes, 0, bytes.Length);
         }
 
         public override void flush()
         {
+            writeBuffer();
             _out.flush();
         }
 
         public override void close()
         {
+            writeBuffer();
             _out.close();
         }
     }

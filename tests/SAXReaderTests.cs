@@ -153,6 +153,8 @@ public class SAXReaderTests
             new InputSource(new StringReader(Straddling("UTF-16"))) };
         foreach (InputSource source in sources)
             Assert.Equal(expected, Parse(new SAXReader(), source));
+        // The file that the reader opened itself is closed again.
+        System.IO.File.Open(sources[1].getSystemId(), System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.None).Close();
     }
 
     [Fact]
@@ -258,6 +260,10 @@ public class SAXReaderTests
             Assert.Equal("chars h\u00e9llo", log[3]);
             Assert.Equal(new[] { "resolve file:///nonexistent/ent.dtd" }, resolver.Log);
         }
+        // A resolver's null asks for the default resolution.
+        SAXReader plain = new SAXReader();
+        plain.setEntityResolver(new ErrorLog { Resolve = id => null });
+        Assert.Equal("chars h\u00e9llo", Parse(plain, Bytes("<!DOCTYPE r SYSTEM '" + file + "'>\n<r>&e;</r>"))[3]);
     }
 
     [Fact]

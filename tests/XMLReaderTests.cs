@@ -29,10 +29,11 @@ public class XMLReaderTests
     private class Resolver : EntityResolver
     {
         public readonly List<string> Ids = new List<string>();
+        public bool Default;
         public InputSource resolveEntity(string publicId, string systemId)
         {
             Ids.Add(systemId);
-            return new InputSource(new java.io.ByteArrayInputStream(TestData.Bytes(RDtdText)));
+            return Default ? null : new InputSource(new java.io.ByteArrayInputStream(TestData.Bytes(RDtdText)));
         }
     }
 
@@ -84,6 +85,10 @@ public class XMLReaderTests
         new XMLWriter(output).print(reader.getDocument());
         Assert.Equal(Printed(RootDtd), TestData.Text(output));
         Assert.True(output.Closed);
+
+        ClosingStream part = new ClosingStream();
+        new XMLWriter(part).print(reader.getDocument().getDocumentElement(), false);
+        Assert.Equal(Printed(RootDtd).Substring(Printed(RootDtd).IndexOf("<root")), TestData.Text(part));
     }
 
     [Fact]
@@ -171,6 +176,8 @@ public class XMLReaderTests
         Assert.Equal(1, Read(ValidationType.DTD, Beside(RDtd, string.Format(valid, Missing)), resolver).getDocumentElement().getAttributes().getLength());
         Assert.Equal(new[] { "file://" + Missing }, resolver.Ids);
         Assert.Equal(3, Assert.Throws<SAXParseException>(() => Read(ValidationType.DTD, Beside(RDtd, string.Format(invalid, Missing)), resolver)).getLineNumber());
+        // A resolver's null asks for the default resolution.
+        Assert.Equal(1, Read(ValidationType.DTD, Beside(RDtd, string.Format(valid, "r.dtd")), new Resolver { Default = true }).getDocumentElement().getAttributes().getLength());
 
         // Without a resolver the missing file's error, kept by the resolver, is thrown.
         Assert.ThrowsAny<IOException>(() => Read(ValidationType.DTD, Beside(RDtd, string.Format(valid, Missing))));

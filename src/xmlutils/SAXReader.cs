@@ -238,6 +238,7 @@ namespace com.quavanex.xmlparser.xmlutils
         {
             if (_parsing)
                 throw new SAXException("Parse is already in progress");
+            System.Xml.XmlReader xmlReader = null;
             try
             {
 
@@ -245,7 +246,6 @@ namespace com.quavanex.xmlparser.xmlutils
                 _parsing = true;
                 _source = inputSource;
 
-                System.Xml.XmlReader xmlReader = null;
 
 
                 System.Xml.XmlReaderSettings xmlReaderSettings = new System.Xml.XmlReaderSettings();
@@ -586,6 +586,8 @@ namespace com.quavanex.xmlparser.xmlutils
             }
             finally
             {
+                if (xmlReader != null)
+                    xmlReader.Close();
                 _parsing = false;
             }
         }
@@ -692,9 +694,9 @@ namespace com.quavanex.xmlparser.xmlutils
                             return new System.IO.FileStream(absoluteUri.LocalPath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                         }
                     }
-                    if (this._resolver != null)
+                    org.xml.sax.InputSource inputSrc = this._resolver == null ? null : this._resolver.resolveEntity("", absoluteUri.ToString());
+                    if (inputSrc != null)
                     {
-                        org.xml.sax.InputSource inputSrc = this._resolver.resolveEntity("", absoluteUri.ToString());
                         if (inputSrc.getCharacterStream() != null)
                         {
                             java.io.Reader reader = inputSrc.getCharacterStream();

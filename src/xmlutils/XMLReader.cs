@@ -127,8 +127,8 @@ public partial class XMLReader {
             }
             Object streamForURI = null;
             try {
-                if(this._resolver!=null) {
-                    org.xml.sax.InputSource result = _resolver.resolveEntity("", absoluteUri.ToString());
+                org.xml.sax.InputSource result = this._resolver==null ? null : _resolver.resolveEntity("", absoluteUri.ToString());
+                if(result!=null) {
                     if(result.getCharacterStream()!=null) {
                         java.io.Reader reader = result.getCharacterStream();
                         streamForURI = new JavaReaderStream(reader);

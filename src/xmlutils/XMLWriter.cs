@@ -54,6 +54,8 @@ namespace com.quavanex.xmlparser.xmlutils
 			this.printNode(node);
 			if (closeStream)
 				outStream.close();
+			else
+				outStream.flush();
 		}
 		
 		private void  printNode(org.w3c.dom.Node node)

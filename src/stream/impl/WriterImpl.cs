@@ -7,6 +7,7 @@ namespace com.quavanex.xmlparser.stream.impl
 		public WriterImpl(IOutputSource outputSource, java.util.Map options)
 		{
 			_lineSeparator = "\n";
+			_indentation = "";
 			if (options != null)
 			{
 				char c = ' ';
@@ -89,7 +90,7 @@ namespace com.quavanex.xmlparser.stream.impl
 					throw new ConfigurationException(new java.lang.StringBuffer().append(ERR_INVALID_VALUE).append("CATLineSeparator").append(".").ToString(), throwable);
 				}
 				// The indent unit is the chosen character repeated; for example 2 with ' ' gives "
-				// ". With 0, or with no options at all, _indentation stays empty or null and
+				// ". With 0, or with no options at all, _indentation stays empty and
 				// pretty-printing is off.
 				char[] chararray = new char[indentation];
 				for (int j = 0; j < indentation; j++)
