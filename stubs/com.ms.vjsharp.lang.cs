@@ -101,14 +101,4 @@ namespace com.ms.vjsharp.lang
             return e as java.lang.Throwable ?? new java.lang.RuntimeException(e.Message);
         }
     }
-
-    /// <summary>Java's cast to String.</summary>
-    public class __n214b0f1c28eed475ce67c68b
-    {
-        /// <summary>null stays null; anything but a string throws InvalidCastException.</summary>
-        public static string genCastToString(object o)
-        {
-            return (string) o;
-        }
-    }
 }

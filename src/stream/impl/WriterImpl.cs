@@ -17,7 +17,7 @@ namespace com.quavanex.xmlparser.stream.impl
 				{
 					// Each option is read in its own try block. A wrong type or a bad value is
 					// reported as a ConfigurationException that names the option.
-					integer = ((java.lang.Integer) options.get("CATIndentation"));
+					integer = ((java.lang.Integer) options.get(Factory.OPT_CATINDENTATION));
 					if (integer != null)
 					{
 						indentation = integer.intValue();
@@ -30,11 +30,11 @@ namespace com.quavanex.xmlparser.stream.impl
 				catch (System.Exception exception)
 				{
 					java.lang.Throwable throwable = com.ms.vjsharp.lang.ThrowableWrapper.wrapThrowable(exception);
-					throw new ConfigurationException(new java.lang.StringBuffer().append(ERR_INVALID_VALUE).append("CATIndentation").append(".").ToString(), throwable);
+					throw new ConfigurationException(new java.lang.StringBuffer().append(ERR_INVALID_VALUE).append(Factory.OPT_CATINDENTATION).append(".").ToString(), throwable);
 				}
 				try
 				{
-					java.lang.Character character = (java.lang.Character) options.get("CATIndentationCharacter");
+					java.lang.Character character = (java.lang.Character) options.get(Factory.OPT_INDENTATIONCHAR);
 					if (character != null)
 					{
 						c = character.charValue();
@@ -43,11 +43,11 @@ namespace com.quavanex.xmlparser.stream.impl
 				catch (System.Exception exception)
 				{
 					java.lang.Throwable throwable = com.ms.vjsharp.lang.ThrowableWrapper.wrapThrowable(exception);
-					throw new ConfigurationException(new java.lang.StringBuffer().append(ERR_INVALID_VALUE).append("CATIndentationCharacter").append(".").ToString(), throwable);
+					throw new ConfigurationException(new java.lang.StringBuffer().append(ERR_INVALID_VALUE).append(Factory.OPT_INDENTATIONCHAR).append(".").ToString(), throwable);
 				}
 				try
 				{
-					java.lang.Boolean boolean = (java.lang.Boolean) options.get("CATSortAttributes");
+					java.lang.Boolean boolean = (java.lang.Boolean) options.get(Factory.OPT_SORTATTRIBUTES);
 					if (boolean != null)
 					{
 						_sortAttributes = boolean.booleanValue();
@@ -56,20 +56,20 @@ namespace com.quavanex.xmlparser.stream.impl
 				catch (System.Exception exception)
 				{
 					java.lang.Throwable throwable = com.ms.vjsharp.lang.ThrowableWrapper.wrapThrowable(exception);
-					throw new ConfigurationException(new java.lang.StringBuffer().append(ERR_INVALID_VALUE).append("CATSortAttributes").append(".").ToString(), throwable);
+					throw new ConfigurationException(new java.lang.StringBuffer().append(ERR_INVALID_VALUE).append(Factory.OPT_SORTATTRIBUTES).append(".").ToString(), throwable);
 				}
 				try
 				{
-					_encoding = com.ms.vjsharp.lang.__n214b0f1c28eed475ce67c68b.genCastToString(options.get("CATEncoding"));
+					_encoding = (string) options.get(Factory.OPT_ENCODING);
 				}
 				catch (System.Exception exception)
 				{
 					java.lang.Throwable throwable = com.ms.vjsharp.lang.ThrowableWrapper.wrapThrowable(exception);
-					throw new ConfigurationException(new java.lang.StringBuffer().append(ERR_INVALID_VALUE).append("CATEncoding").append(".").ToString(), throwable);
+					throw new ConfigurationException(new java.lang.StringBuffer().append(ERR_INVALID_VALUE).append(Factory.OPT_ENCODING).append(".").ToString(), throwable);
 				}
 				try
 				{
-					string s = com.ms.vjsharp.lang.__n214b0f1c28eed475ce67c68b.genCastToString(options.get("CATLineSeparator"));
+					string s = (string) options.get(Factory.OPT_LINESEPARATOR);
 					if (s != null)
 					{
 						// Only "\n" and "\r\n" are accepted as the line separator. Any other
@@ -87,10 +87,10 @@ namespace com.quavanex.xmlparser.stream.impl
 				catch (System.Exception exception)
 				{
 					java.lang.Throwable throwable = com.ms.vjsharp.lang.ThrowableWrapper.wrapThrowable(exception);
-					throw new ConfigurationException(new java.lang.StringBuffer().append(ERR_INVALID_VALUE).append("CATLineSeparator").append(".").ToString(), throwable);
+					throw new ConfigurationException(new java.lang.StringBuffer().append(ERR_INVALID_VALUE).append(Factory.OPT_LINESEPARATOR).append(".").ToString(), throwable);
 				}
-				// The indent unit is the chosen character repeated; for example 2 with ' ' gives "
-				// ". With 0, or with no options at all, _indentation stays empty and
+				// The indent unit is the chosen character repeated; for example 2 with ' ' gives
+				// "  ". With 0, or with no options at all, _indentation stays empty and
 				// pretty-printing is off.
 				char[] chararray = new char[indentation];
 				for (int j = 0; j < indentation; j++)
@@ -101,28 +101,26 @@ namespace com.quavanex.xmlparser.stream.impl
 			}
 			_outputSource = outputSource;
 			_stack = new java.util.Stack();
-			WriterImpl writerimpl = this;
 			// A TreeSet writes attributes sorted by qualified name. A HashSet gives no fixed
 			// order.
 			if (_sortAttributes)
 			{
-				writerimpl._attributes = new java.util.TreeSet();
+				_attributes = new java.util.TreeSet();
 			}
 			else
 			{
-				writerimpl._attributes = new java.util.HashSet();
+				_attributes = new java.util.HashSet();
 			}
-			writerimpl._setTrue(1);
+			_setTrue(CAN_WRITE_DECLARATION);
 		}
 
 		public virtual void writeStartDocument(bool standalone)
 		{
-			WriterImpl writerimpl = this;
-			if (writerimpl._isTrue(4))
+			if (_isTrue(DOCUMENT_CLOSED))
 			{
 				throw new NotWellFormedException(ERR_DOCUMENT_CLOSED);
 			}
-			if (writerimpl._isFalse(1))
+			if (_isFalse(CAN_WRITE_DECLARATION))
 			{
 				throw new NotWellFormedException(ERR_DECLARATION);
 			}
@@ -139,12 +137,12 @@ namespace com.quavanex.xmlparser.stream.impl
 				stringbuffer.append(" standalone=\"yes\"");
 			}
 			stringbuffer.append(" ?>");
-			writerimpl._write(stringbuffer.ToString());
+			_write(stringbuffer.ToString());
 			// After the declaration, no second declaration is allowed and a doctype may follow.
 			// Starting an element clears both permissions.
-			writerimpl._setFalse(1);
-			writerimpl._setTrue(8);
-			writerimpl._setTrue(DOCUMENT_OPEN);
+			_setFalse(CAN_WRITE_DECLARATION);
+			_setTrue(CAN_WRITE_DOCTYPE);
+			_setTrue(DOCUMENT_OPEN);
 		}
 
 		public virtual void writeStartElement(string localName)
@@ -154,14 +152,13 @@ namespace com.quavanex.xmlparser.stream.impl
 
 		public virtual void writeStartElement(string localName, string uri)
 		{
-			WriterImpl writerimpl = this;
 			string prefix = null;
 			if (uri != null)
 			{
-				java.util.Map map = writerimpl._getCurrentPrefixes();
+				java.util.Map map = _getCurrentPrefixes();
 				// A uri with no prefix bound in the current element's scope is rejected rather
 				// than given a generated prefix.
-				if (map == null || (prefix = com.ms.vjsharp.lang.__n214b0f1c28eed475ce67c68b.genCastToString(map.get(uri))) == null)
+				if (map == null || (prefix = (string) map.get(uri)) == null)
 				{
 					throw new NotWellFormedException(ERR_NO_PREFIX_DEFINED);
 				}
@@ -171,13 +168,12 @@ namespace com.quavanex.xmlparser.stream.impl
 
 		public virtual void writeStartElement(string localName, string uri, string prefix)
 		{
-			WriterImpl writerimpl = this;
-			if (writerimpl._isTrue(4))
+			if (_isTrue(DOCUMENT_CLOSED))
 			{
 				throw new NotWellFormedException(ERR_DOCUMENT_CLOSED);
 			}
-			writerimpl._ensureValidName(localName);
-			writerimpl._ensureValidNCName(prefix);
+			_ensureValidName(localName);
+			_ensureValidNCName(prefix);
 			if (_stack.size() > 0)
 			{
 				// A child element makes its parent non-empty and not text-only. Text-only parents
@@ -186,8 +182,8 @@ namespace com.quavanex.xmlparser.stream.impl
 				stackelement.setEmpty(false);
 				stackelement.setContainsJustText(false);
 			}
-			writerimpl._flushStartTag();
-			java.util.Map map = writerimpl._getCurrentPrefixes();
+			_flushStartTag();
+			java.util.Map map = _getCurrentPrefixes();
 			if (map == null)
 			{
 				// The first element, or a child of the root level, starts a fresh map, so bindings
@@ -203,17 +199,17 @@ namespace com.quavanex.xmlparser.stream.impl
 				// The prefix map is shared with the parent element. It is copied before a new
 				// binding is added, so the parent's bindings are unchanged when this element is
 				// popped.
-				if (uri != null && prefix != null && !com.ms.vjsharp.lang.StringImpl.equals(prefix, com.ms.vjsharp.lang.__n214b0f1c28eed475ce67c68b.genCastToString(map.get(uri))))
+				if (uri != null && prefix != null && !com.ms.vjsharp.lang.StringImpl.equals(prefix, (string) map.get(uri)))
 				{
 					map = copyMap(map);
 					map.put(uri, prefix);
 				}
 			}
-			WriterImpl.StackElement stackelement2 = new WriterImpl.StackElement(localName, uri, map);
-			_stack.push(stackelement2);
-			writerimpl._setTrue(2);
-			writerimpl._setFalse(1);
-			writerimpl._setFalse(8);
+			WriterImpl.StackElement element = new WriterImpl.StackElement(localName, uri, map);
+			_stack.push(element);
+			_setTrue(ELEMENT_START_ONSTACK);
+			_setFalse(CAN_WRITE_DECLARATION);
+			_setFalse(CAN_WRITE_DOCTYPE);
 		}
 
 		public virtual void writeAttribute(string localName, string value)
@@ -223,7 +219,6 @@ namespace com.quavanex.xmlparser.stream.impl
 
 		public virtual void writeAttribute(string localName, string value, string uri)
 		{
-			WriterImpl writerimpl = this;
 			string prefix = null;
 			if (uri != null)
 			{
@@ -239,8 +234,8 @@ namespace com.quavanex.xmlparser.stream.impl
 				}
 				else
 				{
-					java.util.Map map = writerimpl._getCurrentPrefixes();
-					if (map == null || (prefix = com.ms.vjsharp.lang.__n214b0f1c28eed475ce67c68b.genCastToString(map.get(uri))) == null)
+					java.util.Map map = _getCurrentPrefixes();
+					if (map == null || (prefix = (string) map.get(uri)) == null)
 					{
 						throw new NotWellFormedException(ERR_NO_PREFIX_DEFINED);
 					}
@@ -251,12 +246,11 @@ namespace com.quavanex.xmlparser.stream.impl
 
 		public virtual void writeAttribute(string localName, string value, string uri, string prefix)
 		{
-			WriterImpl writerimpl = this;
-			if (writerimpl._isTrue(4))
+			if (_isTrue(DOCUMENT_CLOSED))
 			{
 				throw new NotWellFormedException(ERR_DOCUMENT_CLOSED);
 			}
-			if (writerimpl._isFalse(2))
+			if (_isFalse(ELEMENT_START_ONSTACK))
 			{
 				throw new NotWellFormedException(ERR_NO_CURRENT_ELEMENT);
 			}
@@ -282,20 +276,19 @@ namespace com.quavanex.xmlparser.stream.impl
 			{
 				throw new NotWellFormedException(ERR_ATTRIBUTE_DEFINED);
 			}
-			writerimpl._ensureValidName(localName);
-			writerimpl._ensureValidNCName(prefix);
-			writerimpl._ensureValidChars(value);
+			_ensureValidName(localName);
+			_ensureValidNCName(prefix);
+			_ensureValidChars(value);
 			_attributes.add(attribute);
 		}
 
 		public virtual void writeProcessingInstruction(string target, string data)
 		{
-			WriterImpl writerimpl = this;
-			if (writerimpl._isTrue(4))
+			if (_isTrue(DOCUMENT_CLOSED))
 			{
 				throw new NotWellFormedException(ERR_DOCUMENT_CLOSED);
 			}
-			writerimpl._ensureValidName(target);
+			_ensureValidName(target);
 			// Targets matching "xml" in any letter case are reserved for the declaration.
 			if (com.ms.vjsharp.lang.StringImpl.equalsIgnoreCase(target, "xml"))
 			{
@@ -311,22 +304,21 @@ namespace com.quavanex.xmlparser.stream.impl
 				stackelement.setEmpty(false);
 				stackelement.setContainsJustText(false);
 			}
-			writerimpl._ensureValidChars(data);
-			writerimpl._flushStartTag();
+			_ensureValidChars(data);
+			_flushStartTag();
 			java.lang.StringBuffer stringbuffer = new java.lang.StringBuffer();
-			stringbuffer.append(writerimpl._indent(_stack.size()));
+			stringbuffer.append(_indent(_stack.size()));
 			stringbuffer.append("<?");
 			stringbuffer.append(target);
 			stringbuffer.append(" ");
 			stringbuffer.append(data);
 			stringbuffer.append(" ?>");
-			writerimpl._write(stringbuffer.ToString());
+			_write(stringbuffer.ToString());
 		}
 
 		public virtual void writeComment(string value)
 		{
-			WriterImpl writerimpl = this;
-			if (writerimpl._isTrue(4))
+			if (_isTrue(DOCUMENT_CLOSED))
 			{
 				throw new NotWellFormedException(ERR_DOCUMENT_CLOSED);
 			}
@@ -340,26 +332,25 @@ namespace com.quavanex.xmlparser.stream.impl
 				stackelement.setEmpty(false);
 				stackelement.setContainsJustText(false);
 			}
-			writerimpl._ensureValidChars(value);
-			writerimpl._flushStartTag();
+			_ensureValidChars(value);
+			_flushStartTag();
 			java.lang.StringBuffer stringbuffer = new java.lang.StringBuffer();
-			stringbuffer.append(writerimpl._indent(_stack.size()));
+			stringbuffer.append(_indent(_stack.size()));
 			stringbuffer.append("<!--");
 			stringbuffer.append(value);
 			stringbuffer.append("-->");
-			writerimpl._write(stringbuffer.ToString());
+			_write(stringbuffer.ToString());
 		}
 
 		public virtual void writeDocumentType(string name, string publicId, string systemId, string internalSubset)
 		{
-			WriterImpl writerimpl = this;
-			if (writerimpl._isTrue(4))
+			if (_isTrue(DOCUMENT_CLOSED))
 			{
 				throw new NotWellFormedException(ERR_DOCUMENT_CLOSED);
 			}
 			// A doctype is allowed only right after the declaration and before the first element,
 			// and only once.
-			if (writerimpl._isFalse(8))
+			if (_isFalse(CAN_WRITE_DOCTYPE))
 			{
 				throw new NotWellFormedException(ERR_DOCTYPE);
 			}
@@ -376,7 +367,7 @@ namespace com.quavanex.xmlparser.stream.impl
 			{
 				throw new NotWellFormedException(ERR_INVALID_SYSTEMID);
 			}
-			writerimpl._ensureValidName(name);
+			_ensureValidName(name);
 			java.lang.StringBuffer stringbuffer = new java.lang.StringBuffer();
 			stringbuffer.append(_lineSeparator);
 			stringbuffer.append("<!DOCTYPE ");
@@ -384,7 +375,7 @@ namespace com.quavanex.xmlparser.stream.impl
 			if (publicId != null)
 			{
 				stringbuffer.append(" PUBLIC \"");
-				writerimpl._ensureValidPubid(publicId);
+				_ensureValidPubid(publicId);
 				stringbuffer.append(publicId);
 				stringbuffer.append("\" \"");
 				stringbuffer.append(systemId);
@@ -403,14 +394,13 @@ namespace com.quavanex.xmlparser.stream.impl
 				stringbuffer.append("]");
 			}
 			stringbuffer.append(">");
-			writerimpl._write(stringbuffer.ToString());
-			writerimpl._setFalse(8);
+			_write(stringbuffer.ToString());
+			_setFalse(CAN_WRITE_DOCTYPE);
 		}
 
 		public virtual void writeCData(string characters)
 		{
-			WriterImpl writerimpl = this;
-			if (writerimpl._isTrue(4))
+			if (_isTrue(DOCUMENT_CLOSED))
 			{
 				throw new NotWellFormedException(ERR_DOCUMENT_CLOSED);
 			}
@@ -428,20 +418,19 @@ namespace com.quavanex.xmlparser.stream.impl
 			{
 				throw new NotWellFormedException(ERR_NO_CURRENT_ELEMENT);
 			}
-			writerimpl._ensureValidChars(characters);
-			writerimpl._flushStartTag();
+			_ensureValidChars(characters);
+			_flushStartTag();
 			java.lang.StringBuffer stringbuffer = new java.lang.StringBuffer();
-			stringbuffer.append(writerimpl._indent(_stack.size()));
+			stringbuffer.append(_indent(_stack.size()));
 			stringbuffer.append("<![CDATA[");
 			stringbuffer.append(characters);
 			stringbuffer.append("]]>");
-			writerimpl._write(stringbuffer.ToString());
+			_write(stringbuffer.ToString());
 		}
 
 		public virtual void writeCharacters(string characters)
 		{
-			WriterImpl writerimpl = this;
-			if (writerimpl._isTrue(4))
+			if (_isTrue(DOCUMENT_CLOSED))
 			{
 				throw new NotWellFormedException(ERR_DOCUMENT_CLOSED);
 			}
@@ -457,8 +446,8 @@ namespace com.quavanex.xmlparser.stream.impl
 			{
 				throw new NotWellFormedException(ERR_NO_CURRENT_ELEMENT);
 			}
-			writerimpl._ensureValidChars(characters);
-			writerimpl._flushStartTag();
+			_ensureValidChars(characters);
+			_flushStartTag();
 			// When indentation is on, text that is only whitespace is dropped so it does not clash
 			// with the generated line breaks. Without indentation it is always written. Only "&"
 			// and "<" are escaped here, "&" first.
@@ -466,36 +455,34 @@ namespace com.quavanex.xmlparser.stream.impl
 			{
 				characters = _replaceAll(characters, "&", "&amp;");
 				characters = _replaceAll(characters, "<", "&lt;");
-				writerimpl._write(characters);
+				_write(characters);
 			}
 		}
 
 		public virtual void writeEntityReference(string entityName)
 		{
-			WriterImpl writerimpl = this;
-			if (writerimpl._isTrue(4))
+			if (_isTrue(DOCUMENT_CLOSED))
 			{
 				throw new NotWellFormedException(ERR_DOCUMENT_CLOSED);
 			}
-			writerimpl._ensureValidName(entityName);
+			_ensureValidName(entityName);
 			if (_stack.size() > 0)
 			{
 				WriterImpl.StackElement stackelement = (WriterImpl.StackElement) _stack.peek();
 				stackelement.setEmpty(false);
 				stackelement.setContainsJustText(false);
 			}
-			writerimpl._flushStartTag();
+			_flushStartTag();
 			java.lang.StringBuffer stringbuffer = new java.lang.StringBuffer();
 			stringbuffer.append("&");
 			stringbuffer.append(entityName);
 			stringbuffer.append(";");
-			writerimpl._write(stringbuffer.ToString());
+			_write(stringbuffer.ToString());
 		}
 
 		public virtual void writeCharacterEntity(int value)
 		{
-			WriterImpl writerimpl = this;
-			if (writerimpl._isTrue(4))
+			if (_isTrue(DOCUMENT_CLOSED))
 			{
 				throw new NotWellFormedException(ERR_DOCUMENT_CLOSED);
 			}
@@ -511,22 +498,21 @@ namespace com.quavanex.xmlparser.stream.impl
 				stackelement.setEmpty(false);
 				stackelement.setContainsJustText(false);
 			}
-			writerimpl._flushStartTag();
+			_flushStartTag();
 			java.lang.StringBuffer stringbuffer = new java.lang.StringBuffer();
 			stringbuffer.append("&#x");
 			stringbuffer.append(java.lang.Integer.toHexString(value));
 			stringbuffer.append(";");
-			writerimpl._write(stringbuffer.ToString());
+			_write(stringbuffer.ToString());
 		}
 
 		public virtual void writeEndDocument()
 		{
-			WriterImpl writerimpl = this;
-			if (writerimpl._isTrue(4))
+			if (_isTrue(DOCUMENT_CLOSED))
 			{
 				throw new NotWellFormedException(ERR_DOCUMENT_CLOSED);
 			}
-			if (writerimpl._isFalse(DOCUMENT_OPEN))
+			if (_isFalse(DOCUMENT_OPEN))
 			{
 				throw new NotWellFormedException(ERR_NO_DOCUMENT);
 			}
@@ -536,14 +522,13 @@ namespace com.quavanex.xmlparser.stream.impl
 			{
 				writeEndElement();
 			}
-			writerimpl._write(_lineSeparator);
-			writerimpl._setTrue(4);
+			_write(_lineSeparator);
+			_setTrue(DOCUMENT_CLOSED);
 		}
 
 		public virtual void writeEndElement()
 		{
-			WriterImpl writerimpl = this;
-			if (writerimpl._isTrue(4))
+			if (_isTrue(DOCUMENT_CLOSED))
 			{
 				throw new NotWellFormedException(ERR_DOCUMENT_CLOSED);
 			}
@@ -551,7 +536,7 @@ namespace com.quavanex.xmlparser.stream.impl
 			{
 				throw new NotWellFormedException(ERR_NO_CURRENT_ELEMENT);
 			}
-			writerimpl._flushStartTag();
+			_flushStartTag();
 			// The pop comes after the flush, because _flushStartTag reads the top of the stack.
 			WriterImpl.StackElement stackelement = (WriterImpl.StackElement) _stack.pop();
 			if (!stackelement.isEmpty())
@@ -561,19 +546,18 @@ namespace com.quavanex.xmlparser.stream.impl
 				{
 					// After the pop, the stack size equals the depth of the closed element, which
 					// matches the indent used for its start tag.
-					stringbuffer.append(writerimpl._indent(_stack.size()));
+					stringbuffer.append(_indent(_stack.size()));
 				}
 				stringbuffer.append("</");
 				stringbuffer.append(stackelement.getQualifiedName());
 				stringbuffer.append(">");
-				writerimpl._write(stringbuffer.ToString());
+				_write(stringbuffer.ToString());
 			}
 		}
 
 		public virtual void writeRawXml(string xml)
 		{
-			WriterImpl writerimpl = this;
-			if (writerimpl._isTrue(4))
+			if (_isTrue(DOCUMENT_CLOSED))
 			{
 				throw new NotWellFormedException(ERR_DOCUMENT_CLOSED);
 			}
@@ -581,9 +565,9 @@ namespace com.quavanex.xmlparser.stream.impl
 			{
 				((WriterImpl.StackElement) _stack.peek()).setEmpty(false);
 			}
-			writerimpl._ensureValidChars(xml);
-			writerimpl._flushStartTag();
-			writerimpl._write(xml);
+			_ensureValidChars(xml);
+			_flushStartTag();
+			_write(xml);
 		}
 
 		private java.util.Map _getCurrentPrefixes()
@@ -600,14 +584,13 @@ namespace com.quavanex.xmlparser.stream.impl
 		/// </summary>
 		private void _flushStartTag()
 		{
-			WriterImpl writerimpl = this;
-			if (writerimpl._isTrue(2))
+			if (_isTrue(ELEMENT_START_ONSTACK))
 			{
 				java.lang.StringBuffer stringbuffer = new java.lang.StringBuffer();
 				// The element is already pushed, so its depth is the stack size minus one; with
 				// indentation "  " and a stack of 3, the tag starts on a new line after four
 				// spaces.
-				stringbuffer.append(writerimpl._indent(_stack.size() - 1));
+				stringbuffer.append(_indent(_stack.size() - 1));
 				stringbuffer.append("<");
 				WriterImpl.StackElement stackelement = (WriterImpl.StackElement) _stack.peek();
 				stringbuffer.append(stackelement.getQualifiedName());
@@ -657,8 +640,8 @@ namespace com.quavanex.xmlparser.stream.impl
 				{
 					stringbuffer.append(">");
 				}
-				writerimpl._write(stringbuffer.ToString());
-				writerimpl._setFalse(2);
+				_write(stringbuffer.ToString());
+				_setFalse(ELEMENT_START_ONSTACK);
 			}
 		}
 
@@ -785,11 +768,11 @@ namespace com.quavanex.xmlparser.stream.impl
 		{
 			if (s1 == null)
 			{
-				return (s2 != null && com.ms.vjsharp.lang.StringImpl.length(s2) != 0) ? false : true;
+				return s2 == null || com.ms.vjsharp.lang.StringImpl.length(s2) == 0;
 			}
 			if (s2 == null)
 			{
-				return (com.ms.vjsharp.lang.StringImpl.length(s1) != 0) ? false : true;
+				return com.ms.vjsharp.lang.StringImpl.length(s1) == 0;
 			}
 			return com.ms.vjsharp.lang.StringImpl.equals(s1, s2);
 		}
@@ -959,7 +942,7 @@ namespace com.quavanex.xmlparser.stream.impl
 					stringbuffer.append(getQualifiedName());
 				}
 				stringbuffer.append(" ");
-				stringbuffer.append(((object) _uriToPrefixMap).ToString());
+				stringbuffer.append(_uriToPrefixMap.ToString());
 				stringbuffer.append("]");
 				return stringbuffer.ToString();
 			}
