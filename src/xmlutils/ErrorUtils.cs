@@ -66,7 +66,7 @@ namespace com.quavanex.xmlparser.xmlutils
 		public static string toString(java.lang.Throwable e)
 		{
 			java.io.StringWriter sw = new java.io.StringWriter();
-			java.io.PrintWriter pw = new java.io.PrintWriter((java.io.Writer) sw);
+			java.io.PrintWriter pw = new java.io.PrintWriter(sw);
 			printStackTrace(e, pw);
 			// Flushes the writer first so the returned string holds all the printed text.
 			pw.flush();

@@ -13,19 +13,19 @@ namespace com.quavanex.xmlparser.xmlutils
 		
 		public virtual void  error(org.xml.sax.SAXParseException exception)
 		{
-			System.Console.Out.WriteLine("Received a parsing error: " + ((org.xml.sax.SAXException) exception).ToString());
+			System.Console.Out.WriteLine("Received a parsing error: " + exception.ToString());
 			System.Console.Out.WriteLine("Line: " + exception.getLineNumber() + " Column: " + exception.getColumnNumber());
 		}
 		
 		public virtual void  warning(org.xml.sax.SAXParseException exception)
 		{
-			System.Console.Out.WriteLine("Received a warning: " + ((org.xml.sax.SAXException) exception).ToString());
+			System.Console.Out.WriteLine("Received a warning: " + exception.ToString());
 			System.Console.Out.WriteLine("Line: " + exception.getLineNumber() + " Column: " + exception.getColumnNumber());
 		}
 		
 		public virtual void  fatalError(org.xml.sax.SAXParseException exception)
 		{
-			System.Console.Out.WriteLine("Received a fatal error: " + ((org.xml.sax.SAXException) exception).ToString());
+			System.Console.Out.WriteLine("Received a fatal error: " + exception.ToString());
 			System.Console.Out.WriteLine("Line: " + exception.getLineNumber() + " Column: " + exception.getColumnNumber());
 		}
 	}

@@ -189,11 +189,11 @@ namespace com.quavanex.xmlparser.xmlutils
         }
 
         [vjsharp.cor.JavaThrownExceptions("2;org/xml/sax/SAXNotRecognizedException;org/xml/sax/SAXNotSupportedException;")]
-        public virtual void setProperty(System.String propertyId, System.Object value_Renamed)
+        public virtual void setProperty(System.String propertyId, System.Object value)
         {
 
             if (PROPERTY_LEXICAL_HANDLER.Equals(propertyId))
-                _lexicalHandler = (LexicalHandler)value_Renamed;
+                _lexicalHandler = (LexicalHandler)value;
             else
                 throw new SAXNotRecognizedException("Unrecognized property: " + propertyId);
         }
@@ -352,7 +352,7 @@ namespace com.quavanex.xmlparser.xmlutils
                                     }
                                     xmlReader.MoveToElement();
                                     if (prefixList != null)
-                                        prefixes.put((System.Object)new java.lang.Integer(xmlReader.Depth), (System.Object)prefixList);
+                                        prefixes.put(new java.lang.Integer(xmlReader.Depth), prefixList);
                                 }
                             }
                             _contentHandler.startElement(!_namespaces ? "" : xmlReader.NamespaceURI, !_namespaces ? "" : xmlReader.LocalName, xmlReader.Name, new AttributesImpl(xmlReader, _namespaces, _namespacePrefixes));
@@ -371,7 +371,7 @@ namespace com.quavanex.xmlparser.xmlutils
                             {
                                 _contentHandler.endElement(!_namespaces ? "" : xmlReader.NamespaceURI, !_namespaces ? "" : xmlReader.LocalName, xmlReader.Name);
 
-                                java.util.List prefixList = (java.util.List)prefixes.remove((System.Object)new java.lang.Integer(xmlReader.Depth));
+                                java.util.List prefixList = (java.util.List)prefixes.remove(new java.lang.Integer(xmlReader.Depth));
                                 if (prefixList != null)
                                 {
                                     for (int i = prefixList.size() - 1; i >= 0; i--)
@@ -393,7 +393,7 @@ namespace com.quavanex.xmlparser.xmlutils
                         {
                             _contentHandler.endElement(!_namespaces ? "" : xmlReader.NamespaceURI, !_namespaces ? "" : xmlReader.LocalName, xmlReader.Name);
 
-                            java.util.List prefixList = (java.util.List)prefixes.remove((System.Object)new java.lang.Integer(xmlReader.Depth));
+                            java.util.List prefixList = (java.util.List)prefixes.remove(new java.lang.Integer(xmlReader.Depth));
                             if (prefixList != null)
                             {
                                 for (int i = prefixList.size() - 1; i >= 0; i--)
@@ -611,11 +611,7 @@ namespace com.quavanex.xmlparser.xmlutils
             }
             catch (System.Exception thr)
             {
-                System.Exception
-                    ex;
-                thr = ex = vjsharp.lang.ThrowableWrapper.wrapThrowable(thr);
-
-                throw new SAXException(ex.Message);
+                throw new SAXException(vjsharp.lang.ThrowableWrapper.wrapThrowable(thr).Message);
             }
         }
 
@@ -673,7 +669,7 @@ namespace com.quavanex.xmlparser.xmlutils
             {
                 if (container == null)
                 {
-                    System.Type t = container.GetType();
+                    container.GetType();
                 }
                 this._container = container;
                 this._resolver = resolver;

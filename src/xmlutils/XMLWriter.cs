@@ -24,19 +24,17 @@ namespace com.quavanex.xmlparser.xmlutils
 		
 		public XMLWriter(java.io.OutputStream @out)
 		{
-			lineSeparator = null;
-			if (lineSeparator == null)
-				lineSeparator = java.lang.System.getProperties().getProperty("line.separator");
+			lineSeparator = java.lang.System.getProperties().getProperty("line.separator");
 			try
 			{
-				outStream = new java.io.PrintWriter((java.io.Writer) new java.io.OutputStreamWriter(@out, "UTF8"));
+				outStream = new java.io.PrintWriter(new java.io.OutputStreamWriter(@out, "UTF8"));
 			}
 			catch (java.io.UnsupportedEncodingException)
 			{
 				System.Console.Out.WriteLine("Couldn't create an outputStream writer with UTF8 encoding !!!");
 				System.Console.Out.WriteLine("Revert to default encoding");
 				
-				outStream = new java.io.PrintWriter((java.io.Writer) new java.io.OutputStreamWriter(@out));
+				outStream = new java.io.PrintWriter(new java.io.OutputStreamWriter(@out));
 			}
 		}
 		
@@ -106,9 +104,9 @@ namespace com.quavanex.xmlparser.xmlutils
 					{
 						org.w3c.dom.Attr attr = attrs[i];
 						outStream.print(' ');
-						outStream.print(((org.w3c.dom.Node) attr).getNodeName());
+						outStream.print(attr.getNodeName());
 						outStream.print("=\"");
-						outStream.print(normalize(((org.w3c.dom.Node) attr).getNodeValue()));
+						outStream.print(normalize(attr.getNodeValue()));
 						outStream.print('"');
 					}
 					outStream.print('>');
@@ -261,11 +259,11 @@ namespace com.quavanex.xmlparser.xmlutils
 				array[i] = (org.w3c.dom.Attr) attrs.item(i);
 			for (int i = 0; i < len - 1; i++)
 			{
-				System.String name = ((org.w3c.dom.Node) array[i]).getNodeName();
+				System.String name = array[i].getNodeName();
 				int index = i;
 				for (int j = i + 1; j < len; j++)
 				{
-					System.String curName = ((org.w3c.dom.Node) array[j]).getNodeName();
+					System.String curName = array[j].getNodeName();
 					if (System.String.CompareOrdinal(curName, name) < 0)
 					{
 						name = curName;
